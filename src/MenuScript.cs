@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class MenuScript : MonoBehaviour {
+    // Start is called before the first frame update
+    void Start() {
+    }
+
+    // Update is called once per frame
+    void Update() {
+    }
+}
