@@ -94,12 +94,12 @@ public class GameManager : MonoBehaviour {
                     camera.orthographicSize = Mathf.Lerp(camera.orthographicSize, 4f, Time.deltaTime);
                     camera.transform.rotation = Quaternion.Lerp(camera.transform.rotation, Quaternion.Euler(0f, maxPente, maxPente), Time.deltaTime);
                 }
-                // Euler angles come back in 0 to 360, so the negative-tilt check below only
-                // matches within a degree of zero.
-                if (camera.transform.eulerAngles.y >= maxPente - 1) {
+                // Euler angles come back in 0 to 360, so the tilt is taken into -180 to 180.
+                float tilt = (camera.transform.eulerAngles.y + 180f) % 360f - 180f;
+                if (tilt >= maxPente - 1) {
                     Monte = true;
                 }
-                if (camera.transform.eulerAngles.y <= maxPente * -1 + 1) {
+                if (tilt <= maxPente * -1 + 1) {
                     Monte = false;
                 }
             }

@@ -45,4 +45,19 @@ public class LevelTests : Host {
         Assert.False(manager);
         Assert.Equal("Subway", SceneManager.GetActiveScene().name);
     }
+
+    [Fact]
+    public void RollerCoasterCameraTiltsToOneSideThenTheOtherAgainAndAgainAndZoomsTo4() {
+        var manager = Level(100);
+        manager.montagnesRusses = true;
+        var sides = new List<int>();
+        for (int i = 0; i < 2000 && sides.Count < 3; i++) {
+            Frames(1);
+            float tilt = (manager.camera.transform.eulerAngles.y + 180) % 360 - 180;
+            int side = tilt > 19 ? 1 : tilt < -19 ? -1 : 0;
+            if (side != 0 && (sides.Count == 0 || sides[^1] != side)) sides.Add(side);
+        }
+        Assert.Equal(new[] { 1, -1, 1 }, sides);
+        Assert.Equal(4, manager.camera.orthographicSize, 1);
+    }
 }
