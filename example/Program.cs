@@ -130,7 +130,8 @@ static class Program {
         var manager = Make("GameManager").AddComponent<GameManager>();
         manager.nextLevel = "Level2";
         manager.lightOffLevel = manager.trainPassingLevel = manager.montagnesRusses = true;
-        manager.camera = Make("Main Camera").AddComponent<Camera>();
+        var camera = manager.camera = Make("Main Camera").AddComponent<Camera>();
+        watch += () => Watch("camera", $"tilt {Math.Round((camera.transform.eulerAngles.y + 180) % 360 / 10) * 10 - 180}, size {Mathf.Round(camera.orthographicSize)}");
         var timer = Make("TextTimer").AddComponent<Text>();
         var lightOff = Make("LightOff");
         var train = Make("TrainPassing", 20);
@@ -180,7 +181,7 @@ static class Program {
         var tiles = new List<GameObject> { Prefab("TileA"), Prefab("TileB") };
         var background = Make("Bckground1", 26.63f).AddComponent<BackGroundScript>();
         background.backgroundImg = tiles;
-        background.cam = manager.camera;
+        background.cam = camera;
 
         var sounds = Make("SoundManager");
         var source = sounds.AddComponent<AudioSource>();
