@@ -41,20 +41,19 @@ public class BackGroundScript : MonoBehaviour {
 
     void Update() {
         timeDelay += Time.deltaTime;
-        // Clamping runs before this frame's change, so speed can exceed 30 or dip below 0 for one
-        // frame.
-        if (speed >= 30f) {
-            speed = 30f;
-        }
-        if (speed <= 0f) {
-            speed = 0f;
-        }
         // With TimeLeft 10, speed rises during the first 2 seconds and falls from 9 seconds on.
         if (timeDelay <= timeLeft / 5) {
             speed += Time.deltaTime * acceleration;
         }
         if (timeDelay >= (timeLeft / 10) * 9) {
             speed -= Time.deltaTime * decceleration;
+        }
+        // Clamping runs after this frame's change, so the tiles never scroll faster than 30 nor back.
+        if (speed >= 30f) {
+            speed = 30f;
+        }
+        if (speed <= 0f) {
+            speed = 0f;
         }
 
         if (backgroundSpawned.Count == 0) { return; }

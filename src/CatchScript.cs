@@ -90,7 +90,7 @@ public class CatchScript : MonoBehaviour {
         keyPressQueue.Enqueue(keyPress);
         // Inputs are buffered LATENCY physics steps; with LATENCY 0 each press is used the same
         // step it is read.
-        if (keyPressQueue.Count < Constants.LATENCY) {
+        if (keyPressQueue.Count <= Constants.LATENCY) {
             return;
         }
         // A held button reads true, so this value opens the hand and an unpressed button closes

@@ -41,7 +41,7 @@ public class MouseScript : MonoBehaviour {
 
 
 		movementList.Enqueue(movement);
-		if (movementList.Count < Constants.LATENCY) return;
+		if (movementList.Count <= Constants.LATENCY) return;
 		hand.AddForce(movementList.Dequeue());
     }
 }

@@ -67,8 +67,8 @@ public abstract class Host {
         return item.AddComponent<GrabbableItemScript>();
     }
 
-    protected static GameObject Body(string name) {
-        var body = Make(name);
+    protected static GameObject Body(string name, float x = 0, float y = 0) {
+        var body = Make(name, x, y);
         body.AddComponent<Rigidbody2D>();
         return body;
     }
