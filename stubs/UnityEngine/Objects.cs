@@ -39,7 +39,6 @@ namespace UnityEngine {
 
         /// <summary>False for null or destroyed objects.</summary>
         public static implicit operator bool(Object obj) => obj != null && !obj.destroyed;
-        public override string ToString() => name;
     }
 
     public class GameObject : Object {
@@ -149,9 +148,8 @@ namespace UnityEngine {
             Input.EndFrame();
         }
 
-        /// <summary>An empty scene and the engine's statics as at launch.</summary>
+        /// <summary>The engine's statics as at launch; SceneManager.LoadScene empties the scene.</summary>
         public static void Reset() {
-            foreach (var gameObject in GameObject.scene.ToArray()) Object.Destroy(gameObject);
             Time.time = 0;
             Input.Reset();
             Physics2D.gravity = new Vector2(0, -9.81f);
