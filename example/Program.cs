@@ -197,11 +197,17 @@ static class Program {
         watch += () => { for (; heard < source.played.Count; heard++) Console.WriteLine($"sound: {source.played[heard].name}"); };
     }
 
-    static CatchScript Hand(string name, string key, GameObject shoulder, float x) {
+    /// <summary>A hand at the end of an arm: a body that springs to the arm's last pivot.</summary>
+    static GameObject ArmEnd(string name, float x) {
         var hand = Make(name, x, 0, "Hand");
-        var sprite = hand.AddComponent<SpriteRenderer>();
         hand.AddComponent<Rigidbody2D>();
         hand.AddComponent<SpringJoint2D>();
+        return hand;
+    }
+
+    static CatchScript Hand(string name, string key, GameObject shoulder, float x) {
+        var hand = ArmEnd(name, x);
+        var sprite = hand.AddComponent<SpriteRenderer>();
         var grip = hand.AddComponent<CatchScript>();
         grip.key = key;
         grip.shoulder = shoulder;
@@ -215,9 +221,7 @@ static class Program {
     }
 
     static GameObject BotHand(string name, float x, GameObject bot) {
-        var hand = Make(name, x, 0, "Hand");
-        hand.AddComponent<Rigidbody2D>();
-        hand.AddComponent<SpringJoint2D>();
+        var hand = ArmEnd(name, x);
         hand.AddComponent<BotGrabScript>().shoulder = bot;
         return hand;
     }

@@ -106,7 +106,7 @@ namespace UnityEngine {
         Transform parentTransform;
         readonly List<Transform> children = new List<Transform>();
 
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value.x, value.y, value.z); }
+        public Vector3 eulerAngles => rotation.eulerAngles;
 
         /// <summary>Setting it keeps the world position, as Unity does.</summary>
         public Transform parent {
