@@ -18,8 +18,6 @@ public class ArmFillScript : MonoBehaviour {
         // Atan2 gives radians, which EulerAngles takes; Quaternion.Euler would need degrees.
         transform.rotation = Quaternion.EulerAngles(0, 0, angle);
 
-        SpriteRenderer spriteRenderer = armPartOne.GetComponent<SpriteRenderer>();
-
         //scale it up based on distance
         float largeur = transform.localScale.y;
         // Length scales with current thickness, e.g. distance 0.5 and y scale 0.2 give 0.1, then

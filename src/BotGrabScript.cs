@@ -69,7 +69,7 @@ public class BotGrabScript : MonoBehaviour {
         Vector2 directionNormalized = (grabbable.transform.position - gameObject.transform.position).normalized;
         // Constant force of 400 whatever the distance, so the hand keeps pushing even while
         // attached.
-        movement = speed * new Vector2(directionNormalized.x, directionNormalized.y);
+        movement = speed * directionNormalized;
 
         GetComponent<Rigidbody2D>().AddForce(movement);
 

@@ -40,7 +40,6 @@ public class GrabbableItemScript : MonoBehaviour {
         FixedJoint2D[] joints = grabbingObject.GetComponents<FixedJoint2D>();
         foreach (FixedJoint2D joint in joints) {
             Rigidbody2D connected = joint.connectedBody;
-            Rigidbody2D ownRigidbody = gameObject.GetComponent<Rigidbody2D>();
             if (connected == gameObject.GetComponent<Rigidbody2D>()) {
                 Destroy(joint);
             }

@@ -66,7 +66,6 @@ public class SpawnJointScript : MonoBehaviour
         // let the hinge join the end, the begining pivot to the shoulder,
         //and the begining rectangle as well
 
-        float distanceFromZeroa = nbsJoint * distanceBetween / (nbsJoint - 1);
         Vector2 newVecta = directionNorm * distanceFromZeroFin + parentPos;
         // Joins the shoulder to the first pivot.
         GameObject fillObjecta = Instantiate(armRectangleFill, newVecta, Quaternion.identity);
