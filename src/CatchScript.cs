@@ -14,8 +14,8 @@ public class CatchScript : MonoBehaviour {
 
     float MAX_DISTANCE_BEFORE_RELEASE = 4f;
 
-    // Is the ball currently shooting?
-    bool isFiring = false;
+    // Is the hand currently closed?
+    bool isClosed = false;
 
     public string key = "Grab1";
     public GameObject shoulder;
@@ -29,8 +29,8 @@ public class CatchScript : MonoBehaviour {
             return;
         }
 
-        // If the ball is not firing, ignore the hit
-        if (!isFiring) {
+        // If the hand is not closed, ignore the hit
+        if (!isClosed) {
             return;
         }
 
@@ -122,19 +122,19 @@ public class CatchScript : MonoBehaviour {
     void StartGrabbing() {
         spriteRenderer.sprite = closedHand;
 
-        isFiring = true;
+        isClosed = true;
     }
 
     void StopGrabbing() {
         spriteRenderer.sprite = hand;
 
-        isFiring = false;
+        isClosed = false;
 
         // Retirer les joints
         RemoveAllJoints();
     }
 
-    // Is the ball currently grabbing something?
+    // Is the hand currently grabbing something?
     public bool isGrabbingSomething() {
         // Only joints to objects tagged Grabbable count, so holding other bodies does not win the
         // level.

@@ -10,7 +10,7 @@ public class MouseScript : MonoBehaviour {
     // This is the hand
     Rigidbody2D hand;
 
-    // The amount of force used to move the ball 
+    // The amount of force used to move the hand 
     Vector2 movement;
     float speed = 600;
 
