@@ -1,4 +1,3 @@
-// Assets/SpawnJoint.cs
 using System.Collections.Generic;
 using UnityEngine;
 
